@@ -40,10 +40,10 @@ public static class Utils
     }
 
     /// <summary>
-    /// Leaves out the outer border, so on a 10×10 array only indices 1 through 8 count as valid.
+    /// True within the array's bounds, so on a 10×10 array indices 0 through 9 count as valid.
     /// </summary>
     public static bool IsValidIndex2D<T>(T[,] array, Vector2Int index) {
-        return index.x > 0 && index.x < array.GetLength(0) - 1 && index.y > 0 && index.y < array.GetLength(1) - 1;
+        return index.x >= 0 && index.x < array.GetLength(0) && index.y >= 0 && index.y < array.GetLength(1);
     }
 
     public class CollisionInfo {

@@ -1,0 +1,41 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+// The stand-in keeps static state, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Loads scenes through the example's scene code and runs its typed commands.
+/// </summary>
+public static class Play
+{
+    public static void Load(string scene, int seed = 1)
+    {
+        Time.timeScale = 1;
+        FlipManager.flipped = false;
+        UnityEngine.Random.InitState(seed);
+        Scenes.Load(scene);
+        Run("step 3");
+    }
+
+    public static void Run(params string[] commands)
+    {
+        foreach (string command in commands) Commands.Run(command);
+    }
+
+    public static GameObject Player => GameObject.Find("Player");
+
+    public static GameObject[] All(string name) =>
+        Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(o => o.name == name).ToArray();
+
+    /// <summary>
+    /// Puts the player at a place and lets one step pass, so triggers there and at the old place
+    /// are sent.
+    /// </summary>
+    public static void Teleport(Vector3 position)
+    {
+        Player.transform.position = position;
+        Run("step 1");
+    }
+}
