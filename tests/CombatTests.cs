@@ -118,7 +118,8 @@ public class CombatTests
         Play.Teleport(new Vector3(22, -5, 4));
         Play.Run("press Flip");
         Hit.health = 1;
-        Play.Teleport(GameObject.Find("EnemyWeapon").transform.position);
+        Play.Teleport(GameObject.Find("DropSplash").transform.position);
+        Play.Run("step 1");
         Assert.NotNull(GameObject.Find("GameOverScreen"));
         Assert.Equal(0, Time.timeScale);
 

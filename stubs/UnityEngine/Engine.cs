@@ -46,6 +46,8 @@ namespace UnityEngine
 
         public static void RunFrame()
         {
+            // Input and clicks come between frames, as in Unity they come before the frame's end.
+            EndFrame();
             frame++;
             if (Time.timeScale > 0)
             {
@@ -56,6 +58,11 @@ namespace UnityEngine
             Time.time += Time.fixedDeltaTime * Time.timeScale;
             Send("Update");
             Resume(false);
+            EndFrame();
+        }
+
+        private static void EndFrame()
+        {
             foreach (GameObject gameObject in pendingDestroys.ToArray()) Remove(gameObject);
             pendingDestroys.Clear();
             SceneManager.FinishLoad();
