@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -24,7 +25,7 @@ namespace UnityEngine
             if (obj is GameObject gameObject) Engine.Destroy(gameObject);
         }
 
-        public static T FindObjectOfType<T>() where T : Component => Engine.FindObjectsOfType<T>().Find(_ => true);
+        public static T FindObjectOfType<T>() where T : Component => Engine.FindObjectsOfType<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Component => Engine.FindObjectsOfType<T>().ToArray();
 
         public static GameObject Instantiate(GameObject original, Transform parent) => Engine.Instantiate(original, parent);

@@ -21,7 +21,6 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public float drag;
-        public float mass = 1;
         public RigidbodyConstraints constraints;
         private Vector3 force;
 
@@ -37,7 +36,7 @@ namespace UnityEngine
 
         internal void Move(float deltaTime)
         {
-            velocity = (velocity + force * (deltaTime / mass)) / (1 + drag * deltaTime);
+            velocity = (velocity + force * deltaTime) / (1 + drag * deltaTime);
             force = Vector3.zero;
             for (int axis = 0; axis < 3; axis++)
                 if (IsFrozen(axis)) velocity[axis] = 0;
