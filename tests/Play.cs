@@ -14,6 +14,9 @@ public static class Play
     {
         Time.timeScale = 1;
         FlipManager.flipped = false;
+        // A new play session: PlayerAttack reads the held staff's attack speed in Start, before
+        // PlayerInteraction clears it.
+        Scenes.HeldStaff.attackSpeed = 0;
         UnityEngine.Random.InitState(seed);
         Scenes.Load(scene);
         Run("step 3");
