@@ -13,16 +13,16 @@ public class LevelTests
     {
         Play.Load("Level");
         Assert.Equal(1, LevelManager.levelNumber);
-        Assert.Equal(40, GameObject.Find("ObjectSpawner").transform.childCount);
+        Transform spawner = GameObject.Find("ObjectSpawner").transform;
+        Assert.Equal(40, spawner.childCount);
         Vector3 entry = Play.All("EntryPortal(Clone)").Single().transform.position;
         Assert.Equal(entry, Play.Player.transform.position);
-        Vector3[] firstLayout = Enumerable.Range(0, 40).Select(i => GameObject.Find("ObjectSpawner").transform.GetChild(i).position).ToArray();
+        Vector3[] firstLayout = Enumerable.Range(0, 40).Select(i => spawner.GetChild(i).position).ToArray();
 
         Play.Teleport(Play.All("LeavePortal(Clone)").Single().transform.position);
         Play.Run("step 3");
 
         Assert.Equal(2, LevelManager.levelNumber);
-        Transform spawner = GameObject.Find("ObjectSpawner").transform;
         Assert.Equal(40, spawner.childCount);
         Assert.NotEqual(firstLayout, Enumerable.Range(0, 40).Select(i => spawner.GetChild(i).position));
         Assert.Equal(Play.All("EntryPortal(Clone)").Single().transform.position, Play.Player.transform.position);
