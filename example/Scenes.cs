@@ -19,6 +19,11 @@ public static class Scenes
     /// </summary>
     public static readonly PrimaryStats HeldStaff = ScriptableObject.CreateInstance<PrimaryStats>();
 
+    /// <summary>
+    /// The player's input actions, one asset for the whole run as in Unity.
+    /// </summary>
+    public static readonly InputActionAsset Controls = new("Movement", "MousePosition", "Levitate", "Jump", "Attack", "Interact", "Drop", "Stats", "Pause", "Flip");
+
     static Scenes() {
         SceneManager.sceneLoaded += (scene, _) => {
             if (scene.name == "MainMenu") BuildMainMenu();
@@ -102,7 +107,7 @@ public static class Scenes
         camera.pixelHeight = 600;
 
         GameObject player = Make("Player", position, tag: "Player");
-        player.AddComponent<PlayerInput>().actions = new InputActionAsset("Movement", "MousePosition", "Levitate", "Jump", "Attack", "Interact", "Drop", "Stats", "Pause", "Flip");
+        player.AddComponent<PlayerInput>().actions = Controls;
         Rigidbody body = player.AddComponent<Rigidbody>();
         body.constraints = Utils.GetNormalizedConstraints();
         body.drag = 10;

@@ -10,6 +10,7 @@ public class CharacterPanel : MonoBehaviour
 {
     private PlayerInput playerInput;
     private InputAction openCharacterPanel;
+    private System.Action<InputAction.CallbackContext> togglePanel;
 
     [SerializeField]
     private GameObject characterPanel;
@@ -37,7 +38,7 @@ public class CharacterPanel : MonoBehaviour
     }
 
     private void Start() {
-        openCharacterPanel.performed += _ => { 
+        togglePanel = _ => { 
             // The panel is toggled before the refresh, so the weapon panel reads the panel's new
             // active state.
             characterPanel.SetActive(!characterPanel.activeSelf);
@@ -46,6 +47,12 @@ public class CharacterPanel : MonoBehaviour
             // Needs a WeaponPanel on this same GameObject, or this throws on every press.
             GetComponent<WeaponPanel>().RefreshWeaponPanel();
         };
+        openCharacterPanel.performed += togglePanel;
+    }
+
+    // The action asset outlives the scene, so the handler goes with this panel.
+    private void OnDestroy() {
+        openCharacterPanel.performed -= togglePanel;
     }
 
     /// <summary>

@@ -12,6 +12,7 @@ public class FlipManager : MonoBehaviour
 
     private PlayerInput playerInput;
     private InputAction flip;
+    private Action<InputAction.CallbackContext> flipView;
     private PlayerController playerController;
 
     private void Awake()
@@ -34,11 +35,18 @@ public class FlipManager : MonoBehaviour
 
     private void Start()
     {
-        flip.performed += _ =>
+        flipView = _ =>
         {
             if (playerController.CanFlip())
                 Flip();
         };
+        flip.performed += flipView;
+    }
+
+    // The action asset outlives the scene, so the handler goes with this player.
+    private void OnDestroy()
+    {
+        flip.performed -= flipView;
     }
 
     public static void Flip()

@@ -6,6 +6,7 @@ public class PauseMenu : MonoBehaviour
 {
     private PlayerInput playerInput;
     private InputAction pause;
+    private System.Action<InputAction.CallbackContext> togglePause;
 
     [SerializeField]
     private GameObject pauseScreen;
@@ -27,13 +28,19 @@ public class PauseMenu : MonoBehaviour
 
     private void Start() {
         // The one "Pause" action toggles between pausing and unpausing, based on the paused flag.
-        pause.performed += _ => { 
+        togglePause = _ => { 
             if (paused) {
                 Unpause();
             } else {
                 Pause();
             }
         };
+        pause.performed += togglePause;
+    }
+
+    // The action asset outlives the scene, so the handler goes with this menu.
+    private void OnDestroy() {
+        pause.performed -= togglePause;
     }
 
     public void Pause() {

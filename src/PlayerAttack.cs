@@ -8,6 +8,7 @@ public class PlayerAttack : MonoBehaviour
     
     private InputAction mousePosition;
     private InputAction attack;
+    private System.Action<InputAction.CallbackContext> onAttack;
 
     [SerializeField] private GameObject projectilePrefab;
     [SerializeField] private PrimaryStats primaryItem;
@@ -38,7 +39,14 @@ public class PlayerAttack : MonoBehaviour
         // Computed once here, so a staff picked up later doesn't change it. For attackSpeed 3, 1 +
         // 1.5 truncates to 2; at 8 or above it caps at 5.
         maxBufferSize = (int)Mathf.Min(1 + primaryItem.attackSpeed / 2, 5);
-        attack.performed += _ => Attack();
+        onAttack = _ => Attack();
+        attack.performed += onAttack;
+    }
+
+    // The action asset outlives the scene, so the handler goes with this component.
+    private void OnDestroy()
+    {
+        attack.performed -= onAttack;
     }
 
     private void Update()

@@ -61,6 +61,13 @@ public class PlayerInteraction : MonoBehaviour
         drop.performed += DropPrimary;
     }
 
+    // The action asset outlives the scene, so the handlers go with this component.
+    private void OnDestroy()
+    {
+        interact.performed -= Interact;
+        drop.performed -= DropPrimary;
+    }
+
     /// <summary>
     /// The prompt shows while a barrel is in range.
     /// </summary>

@@ -46,7 +46,7 @@ public class CombatTests
     [Fact]
     public void AttackFiresTowardTheMouseAfterTheCooldownAndProjectilesEnd()
     {
-        Play.Load("Level");
+        Play.LoadLevelFromTavern();
         Play.Teleport(new Vector3(-30, -5, 0));
         Play.Run("press Attack", "step 1");
         Assert.Empty(Shots);
@@ -55,7 +55,7 @@ public class CombatTests
         Scenes.HeldStaff.damage = 12;
         Scenes.HeldStaff.attackSpeed = 2;
         Scenes.HeldStaff.projectileSpeed = 50;
-        Play.Run("value MousePosition 400 600", "press Attack", "press Attack", "press Attack", "step 1");
+        Assert.Empty(Play.Errors("value MousePosition 400 600", "press Attack", "press Attack", "press Attack", "step 1"));
         Projectile shot = Assert.Single(Shots);
         Assert.Equal(12, shot.damage);
         Assert.Equal(new Vector3(0, 0, 9), shot.GetComponent<Rigidbody>().velocity);
@@ -136,9 +136,9 @@ public class CombatTests
     [Fact]
     public void PauseStopsTimeUntilResumedAndLeadsOut()
     {
-        Play.Load("Level");
+        Play.LoadLevelFromTavern();
         Play.Teleport(new Vector3(-30, -5, 0));
-        Play.Run("value Movement 1 0", "press Pause", "step 10");
+        Assert.Empty(Play.Errors("value Movement 1 0", "press Pause", "step 10"));
         Assert.NotNull(GameObject.Find("PauseScreen"));
         Assert.Equal(-30, Play.Player.transform.position.x);
 

@@ -27,6 +27,10 @@ public class FlipTests
         Assert.Equal(-5, Position.y);
         Assert.InRange(Position.z, 2f, 3.9f);
         Assert.Equal(Utils.GetNormalizedConstraints(), Play.Player.GetComponent<Rigidbody>().constraints);
+
+        // Back in the Tavern, the level's player no longer answers the Flip action.
+        Play.Run("press Pause", "click PauseMenu.ToMainMenu", "step 1", "click MenuManager.ChangeToLobby", "step 1", "press Flip");
+        Assert.False(FlipManager.flipped);
     }
 
     [Fact]

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -25,6 +26,35 @@ public static class Play
     public static void Run(params string[] commands)
     {
         foreach (string command in commands) Commands.Run(command);
+    }
+
+    /// <summary>
+    /// Enters the Level as a player does, through the tavern portal, so the Tavern's objects are
+    /// gone before it.
+    /// </summary>
+    public static void LoadLevelFromTavern()
+    {
+        Load("Tavern");
+        Run("value Movement 0 1", "step 100");
+    }
+
+    /// <summary>
+    /// Runs commands and returns what the scripts' exceptions wrote to the error output.
+    /// </summary>
+    public static string Errors(params string[] commands)
+    {
+        TextWriter error = System.Console.Error;
+        StringWriter written = new();
+        System.Console.SetError(written);
+        try
+        {
+            Run(commands);
+        }
+        finally
+        {
+            System.Console.SetError(error);
+        }
+        return written.ToString();
     }
 
     public static GameObject Player => GameObject.Find("Player");

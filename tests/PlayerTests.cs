@@ -47,8 +47,8 @@ public class PlayerTests
     [Fact]
     public void StatsTogglesThePanelsAndTheWeaponPanelOnlyWithAStaff()
     {
-        Play.Load("Level");
-        Play.Run("press Stats", "step 1");
+        Play.LoadLevelFromTavern();
+        Assert.Empty(Play.Errors("press Stats", "step 1"));
         Assert.Equal("50", GameObject.Find("movementSpeed").GetComponent<TextMeshProUGUI>().text);
         Assert.NotNull(GameObject.Find("playerStatsPanel"));
         Assert.Null(GameObject.Find("weaponPanel"));

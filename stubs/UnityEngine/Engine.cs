@@ -146,6 +146,8 @@ namespace UnityEngine
             if (gameObject.destroyed) return;
             foreach (Transform child in gameObject.transform.children.ToArray()) Remove(child.gameObject);
             if (gameObject.activeInHierarchy) Activated(gameObject, false);
+            foreach (Component component in gameObject.components)
+                if (component is MonoBehaviour behaviour && behaviour.awoken) Invoke(behaviour, "OnDestroy");
             gameObject.destroyed = true;
             foreach (Component component in gameObject.components) component.destroyed = true;
             gameObject.transform.parent?.children.Remove(gameObject.transform);

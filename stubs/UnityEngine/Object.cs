@@ -17,6 +17,10 @@ namespace UnityEngine
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object obj) => !IsNull(obj);
         private static bool IsNull(Object obj) => obj is null || obj.destroyed;
+
+        // Using a destroyed object throws, as in Unity.
+        internal T Alive<T>(T value) =>
+            destroyed ? throw new MissingReferenceException($"The object of type '{GetType().Name}' has been destroyed but you are still trying to access it.") : value;
         public override bool Equals(object other) => other is Object obj && this == obj;
         public override int GetHashCode() => base.GetHashCode();
 
@@ -59,6 +63,7 @@ namespace UnityEngine
 
         public void SetActive(bool value)
         {
+            Alive(value);
             bool wasActive = activeInHierarchy;
             activeSelf = value;
             if (wasActive != activeInHierarchy) Engine.Activated(this, !wasActive);
@@ -80,7 +85,7 @@ namespace UnityEngine
     public class Component : Object
     {
         public GameObject gameObject { get; internal set; }
-        public Transform transform => gameObject.transform;
+        public Transform transform => Alive(gameObject.transform);
         public string tag => gameObject.tag;
         public T GetComponent<T>() where T : class => gameObject.GetComponent<T>();
         public bool CompareTag(string tag) => gameObject.CompareTag(tag);
@@ -127,6 +132,11 @@ namespace UnityEngine
     public class ScriptableObject : Object
     {
         public static T CreateInstance<T>() where T : ScriptableObject, new() => new() { name = typeof(T).Name };
+    }
+
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)]
