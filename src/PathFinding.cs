@@ -109,12 +109,12 @@ public class PathFinding : MonoBehaviour
             path.Add(currentNode);
             currentNode = currentNode.parent;
         }
-        Vector3[] wayPoints = Simplyfy(path);
+        Vector3[] wayPoints = Simplify(path);
         System.Array.Reverse(wayPoints);
         return wayPoints;
     }
 
-    private Vector3[] Simplyfy(List<Node> path)
+    private Vector3[] Simplify(List<Node> path)
     {
         List<Vector3> wayPoints = new();
         // Index 0 is the end node, so it is not emitted as a waypoint.
