@@ -97,8 +97,8 @@ public class PlayerInteraction : MonoBehaviour
 
         // Damage and attack speed get independent 1 to 1.5 factors; projectile speed is not
         // randomised. Base damage 10 becomes 10 to 15 before the other multipliers.
-        float randomFactorRelative = Random.Range(1f, 1.5f);
-        float randomFactorAbsolute = Random.Range(1f, 1.5f);
+        float damageRandomFactor = Random.Range(1f, 1.5f);
+        float attackSpeedRandomFactor = Random.Range(1f, 1.5f);
 
         LevelManager.WeaponMultiplier(out float damageMultiplier, out float attackSpeedMultiplier, out float projectileSpeedMultiplier);
 
@@ -106,8 +106,8 @@ public class PlayerInteraction : MonoBehaviour
         PrimaryStats newStats = pickedItem.GetComponent<Item>().itemStats;
         primaryItem.hasWeapon = newStats.hasWeapon;
         primaryItem.itemName = newStats.itemName;
-        primaryItem.damage = newStats.damage * DataManager.Instance.PlayerData.damageMultiplier * randomFactorRelative * damageMultiplier;
-        primaryItem.attackSpeed = newStats.attackSpeed * DataManager.Instance.PlayerData.attackSpeedMultiplier * randomFactorAbsolute * attackSpeedMultiplier;
+        primaryItem.damage = newStats.damage * DataManager.Instance.PlayerData.damageMultiplier * damageRandomFactor * damageMultiplier;
+        primaryItem.attackSpeed = newStats.attackSpeed * DataManager.Instance.PlayerData.attackSpeedMultiplier * attackSpeedRandomFactor * attackSpeedMultiplier;
         primaryItem.projectileSpeed = newStats.projectileSpeed * projectileSpeedMultiplier;
 
         // Destroyed after copying, so the stay trigger cannot pick it up twice.
