@@ -23,7 +23,7 @@ public class PlayerController : MonoBehaviour
 
     [SerializeField] private Camera playerCamera;
 
-    private bool canExit = false;
+    private bool canFlip = false;
 
     private void Awake()
     {
@@ -149,16 +149,16 @@ public class PlayerController : MonoBehaviour
         // LeavePortal only loads the next level in the top-down view.
         if (other.CompareTag("LeavePortal") && !FlipManager.flipped)
         {
-            canExit = false;
+            canFlip = false;
             StartCoroutine(GeneratorManager.GenerateNextLevel());
         }
-        else if (other.CompareTag("EntryPortal") && canExit)
+        else if (other.CompareTag("EntryPortal") && canFlip)
         {
-            canExit = false;
+            canFlip = false;
         }
         else if (other.CompareTag("TavernPortal"))
         {
-            canExit = false;
+            canFlip = false;
             Debug.Log("Changing scene ... (Level)");
             SceneManager.LoadScene("Level");
         }
@@ -167,7 +167,7 @@ public class PlayerController : MonoBehaviour
     {
         if (other.CompareTag("EntryPortal"))
         {
-            canExit = true;
+            canFlip = true;
         }
     }
 
@@ -211,6 +211,6 @@ public class PlayerController : MonoBehaviour
     /// </summary>
     public bool CanFlip()
     {
-        return canExit;
+        return canFlip;
     }
 }
