@@ -91,10 +91,9 @@ public class PlayerAttack : MonoBehaviour
     private bool canAttack = true;
     private IEnumerator ResetAttackBool()
     {
-        float attackDelay = primaryItem.attackSpeed; // Attacks per second
         // attackSpeed 2.5 gives a 0.4 s cooldown. Attack returns before this point when there is
         // no weapon.
-        yield return new WaitForSeconds(1 / attackDelay);
+        yield return new WaitForSeconds(1 / primaryItem.attackSpeed);
         canAttack = true;
     }
 
